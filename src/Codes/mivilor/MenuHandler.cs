@@ -175,6 +175,7 @@ public class MenuHandler : MonoBehaviour {
                 }
             }
 
+            globals.dtLicenceValid = dtExpDate;
             if (DateTime.Now < dtExpDate) {
                 globals.bLicOk = true;
             }

@@ -33,7 +33,7 @@ public class downloader : MonoBehaviour
     public int doDownloadCheck(string sFile)
     {
 
-        if (File.Exists(globals.sDataPath + "/" + sFile)) {
+        if (File.Exists(globals.sDataPath + "/" + sFile + ".mp4")) {
             print("found");
             return 2;  //File Exists already
         }
@@ -48,7 +48,7 @@ public class downloader : MonoBehaviour
 
         globals.iDownloadStatus = 0;    //sef to initial, returned back when finished with value
 
-        string path = (globals.sDataPath + "/" + sFile);
+        string path = (globals.sDataPath + "/" + sFile + ".mp4");
         print(path);
 
         if (File.Exists(path)) {
@@ -130,11 +130,13 @@ public class downloader : MonoBehaviour
             Debug.Log("Trying the download");
 
             isDownload = true;
+            globals.bDownloading = true;
             request.timeout = 180;
             StartCoroutine(progressHandler(request));
 
             yield return request.SendWebRequest();
             isDownload = false;
+            globals.bDownloading = false;
             globals.iDownloadProgress = 100;
             yield return new WaitForSeconds(1f);
 

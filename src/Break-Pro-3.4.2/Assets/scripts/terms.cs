@@ -138,18 +138,6 @@ public void AcceptTerms()
 
 	}
 
-	string GetRegKeyLM(string sValue)
-	{
-		string sRegKey = "SOFTWARE\\WOW6432Node\\BREAK PRO\\BREAK PRO\\";
-		string sKey=(string)Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\"+sRegKey, sValue, ""); 
-		if(""==sKey)
-		{
-			sRegKey = "SOFTWARE\\BREAK PRO\\BREAK PRO\\";
-			sKey=(string)Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\"+sRegKey, sValue, "");
-		} 
-
-		return sKey;
-	}
 	string GetRegKeyCU(string sValue)
 	{
 		string sRegKey="";
@@ -175,7 +163,7 @@ public void AcceptTerms()
 		sLic=GetRegKeyCU("regkey");
 		if(30 != sLic.Length)
 		{
-			sLic=GetRegKeyLM("regkey");
+			sLic=globals.GetRegKeyLM("regkey");
 		}
 		if(30 != sLic.Length)
 		{

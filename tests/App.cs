@@ -107,6 +107,23 @@ public static class App
         return null;
     }
 
+    // What an action prints.
+    public static string Printed(Action action)
+    {
+        var output = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(output);
+        }
+        return printed.ToString();
+    }
+
     public static string Http(string path, string form = null)
     {
         using (var web = new WebClient())

@@ -18,7 +18,7 @@ public class StatisticsTests
         return GameObject.Find(name).GetComponent<Text>().text;
     }
 
-    // After the refresh of a stored licence has been refused.
+    // After the refresh of a stored company licence has been refused.
     static statistics OpenStatistics()
     {
         Assert.True(App.Until(() => "" == globals.sSettingsLicCode || globals.iProgramState == 1));
@@ -61,6 +61,8 @@ public class StatisticsTests
             cmd.ExecuteNonQuery();
         }
         App.Start("update tbl_settings set firsttime = 0, lic = 'TESTCOMPANY00000001120991231ZZ'");
+        PlayerPrefs.SetString("lictype", "company");
+        App.Restart();
         var stats = OpenStatistics();
         stats.SelectCompanyUsage();
         Assert.Equal("-", stats.txtUsers.text);
@@ -81,6 +83,7 @@ public class StatisticsTests
         App.Http("/upload/user12a", "data=" + Uri.EscapeDataString("[\n{\"ts\":" + Noon(0) + ",\"v\":101,\"s\":1},\n{\"ts\":" + Noon(2) + ",\"v\":102,\"s\":1}\n]"));
         App.Http("/get_ref/TESTCOMPANY000000012/key/user12b/Support");
         App.Start("update tbl_settings set firsttime = 0, lic = 'TESTCOMPANY00000001220991231ZZ'");
+        PlayerPrefs.SetString("lictype", "company");
         PlayerPrefs.SetInt("mode_hr", 2);
         PlayerPrefs.SetString("Departments", "Sales/Support");
         PlayerPrefs.SetString("Reporting", "http://reporting.example");

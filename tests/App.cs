@@ -73,6 +73,12 @@ public static class App
         return true;
     }
 
+    // A view's time: noon, some days ago.
+    public static long Noon(int daysAgo)
+    {
+        return globals.ToUnixTime(DateTime.Today.AddDays(-daysAgo).AddHours(12));
+    }
+
     public static T Get<T>() where T : Component
     {
         return MainScene.Get<T>();

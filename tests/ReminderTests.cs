@@ -6,15 +6,10 @@ using Xunit;
 // Job 9: break reminder.
 public class ReminderTests
 {
-    static long Noon(int daysAgo)
-    {
-        return globals.ToUnixTime(DateTime.Today.AddDays(-daysAgo).AddHours(12));
-    }
-
     [Fact]
     public void ExercisesComeFromTheSelectedGroupsWithTheRecentlyDoneLast()
     {
-        App.Start("update tbl_settings set firsttime = 0, groups = 2; insert into tbl_views values (" + Noon(1) + ", 202, 1), (" + Noon(0) + ", 201, 1)");
+        App.Start("update tbl_settings set firsttime = 0, groups = 2; insert into tbl_views values (" + App.Noon(1) + ", 202, 1), (" + App.Noon(0) + ", 201, 1)");
         App.Get<MenuHandler>().select((int)globals.programState.timing);
         App.Frames(2);
         var start = App.Get<start_now>();

@@ -8,11 +8,6 @@ using Xunit;
 // Jobs 10 and 11: personal and company statistics.
 public class StatisticsTests
 {
-    static long Noon(int daysAgo)
-    {
-        return globals.ToUnixTime(DateTime.Today.AddDays(-daysAgo).AddHours(12));
-    }
-
     static string Shown(string name)
     {
         return GameObject.Find(name).GetComponent<Text>().text;
@@ -30,7 +25,7 @@ public class StatisticsTests
     [Fact]
     public void PersonalReportShowsBarsPerDayOrWeekDaysTotalAndAverage()
     {
-        App.Start("update tbl_settings set firsttime = 0; insert into tbl_views values (" + Noon(0) + ", 101, 1), (" + Noon(0) + ", 102, 1), (" + Noon(0) + ", 103, 2), (" + Noon(1) + ", 201, 1), (" + Noon(20) + ", 201, 1)");
+        App.Start("update tbl_settings set firsttime = 0; insert into tbl_views values (" + App.Noon(0) + ", 101, 1), (" + App.Noon(0) + ", 102, 1), (" + App.Noon(0) + ", 103, 2), (" + App.Noon(1) + ", 201, 1), (" + App.Noon(20) + ", 201, 1)");
         var stats = OpenStatistics();
         Assert.Equal("2", Shown("txtStatDays"));
         Assert.Equal("3", Shown("txtStatTotal"));
@@ -57,7 +52,7 @@ public class StatisticsTests
             c.Open();
             var cmd = c.CreateCommand();
             cmd.CommandText = "create table tbl_views (timestamp INTEGER, video INTEGER, status INTEGER, userkey); insert into tbl_views values ("
-                + Noon(0) + ", 101, 1, 'a'), (" + Noon(1) + ", 101, 1, 'a'), (" + Noon(1) + ", 102, 1, 'b'), (" + Noon(1) + ", 102, 3, 'c')";
+                + App.Noon(0) + ", 101, 1, 'a'), (" + App.Noon(1) + ", 101, 1, 'a'), (" + App.Noon(1) + ", 102, 1, 'b'), (" + App.Noon(1) + ", 102, 3, 'c')";
             cmd.ExecuteNonQuery();
         }
         App.Start("update tbl_settings set firsttime = 0, lic = 'TESTCOMPANY00000001120991231ZZ'");
@@ -80,7 +75,7 @@ public class StatisticsTests
     public void DepartmentReportsComeFromTheReportingServer()
     {
         App.Http("/get_ref/TESTCOMPANY000000012/key/user12a/Sales");
-        App.Http("/upload/user12a", "data=" + Uri.EscapeDataString("[\n{\"ts\":" + Noon(0) + ",\"v\":101,\"s\":1},\n{\"ts\":" + Noon(2) + ",\"v\":102,\"s\":1}\n]"));
+        App.Http("/upload/user12a", "data=" + Uri.EscapeDataString("[\n{\"ts\":" + App.Noon(0) + ",\"v\":101,\"s\":1},\n{\"ts\":" + App.Noon(2) + ",\"v\":102,\"s\":1}\n]"));
         App.Http("/get_ref/TESTCOMPANY000000012/key/user12b/Support");
         App.Start("update tbl_settings set firsttime = 0, lic = 'TESTCOMPANY00000001220991231ZZ'");
         PlayerPrefs.SetString("lictype", "company");

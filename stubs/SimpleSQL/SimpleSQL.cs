@@ -38,10 +38,9 @@ namespace SimpleSQL
             Initialize(true);
         }
 
+        // Opens the working file anew (the scripts call it after copying the file).
         public void Initialize(bool forceReinitialization)
         {
-            if (connection != null && !forceReinitialization)
-                return;
             Close();
             Directory.CreateDirectory(Application.persistentDataPath);
             string path = Path.Combine(Application.persistentDataPath, fileName);

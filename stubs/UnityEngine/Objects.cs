@@ -39,8 +39,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public bool activeSelf { get; internal set; } = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

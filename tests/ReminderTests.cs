@@ -28,9 +28,11 @@ public class ReminderTests
     }
 
     [Fact]
-    public void ThreeFavouritesAreShownFromTheStoredPosition()
+    public void StartWithThreeFavouritesReachesItsScreenAndShowsThemFromTheStoredPosition()
     {
         App.Start("update tbl_settings set firsttime = 0, random = 1, favourites = '301:401:501', randompos = 1");
+        Assert.True(globals.bSettingsLoaded);
+        Assert.True(App.Get<MenuHandler>().lrLanguage.activeSelf);
         App.Get<MenuHandler>().select((int)globals.programState.timing);
         App.Frames(2);
         var start = App.Get<start_now>();

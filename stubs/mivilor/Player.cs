@@ -55,6 +55,7 @@ public static class MainScene
         var depts = Get<departments>();
         depts.transform.parent = menu.lrDepartment.transform;
         depts.goDepartment = ListItem();
+        Get<start_now>().transform.parent = menu.lrTiming.transform;
 
         var set = Get<settings>();
         Fill(set);

@@ -37,6 +37,12 @@ public class ActivationTests
         Assert.Equal(0, globals.iProgramState);
         Assert.Equal("", reg.inputPin.text);
         Assert.True(reg.goInputEmail.activeSelf);
+
+        App.Get<settings>().SelectLanguage(2);
+        App.Frames(1);
+        reg.inputEmail.text = "other@example.com";
+        reg.ConfirmEmail();
+        Assert.True(App.Until(() => reg.txtInstructions.text == App.Text("_THE_EMAIL_ADDRESS_HAS_NOT_BEEN_LINKED_TO_THE_LICENCE", "en")));
     }
 
     [Fact]

@@ -86,6 +86,7 @@ public class register : MonoBehaviour {
     }
 
     private IEnumerator ConfirmEmailTask(string sEmail) {
+		iServerResponse = 2;	// awaiting response from server
 		string URL = "";
 		string URL2 =  "https://admin.activation-service.example/public/register_email.php?email=" + WWW.EscapeURL(sEmail) +
 				"&language=" + globals.iSettingsLanguage + "&version=3.2" + URL;

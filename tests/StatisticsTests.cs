@@ -104,7 +104,7 @@ public class StatisticsTests
         Assert.Null(GameObject.Find("Bar (0)"));
         Assert.Equal("0", stats.txtUsers.text);
 
-        Environment.SetEnvironmentVariable("STUB_SERVER", "http://127.0.0.1:1");
+        PlayerPrefs.SetString("Reporting", "");
         stats.Search();
         Assert.True(App.Until(() => Shown("txtStatDays") == "???"));
     }

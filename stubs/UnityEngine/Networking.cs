@@ -118,12 +118,14 @@ namespace UnityEngine.Networking
             stream.Write(bytes, 0, bytes.Length);
         }
 
-        // The address as the STUB_SERVER setting points it.
+        // The address as the STUB_SERVER setting points it; one that is not http or https fails, as in Unity.
         internal static string Address(string url)
         {
             string server = Environment.GetEnvironmentVariable("STUB_SERVER");
             Uri uri;
-            if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out uri))
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
+                throw new WebException("Cannot resolve destination host");
+            if (string.IsNullOrEmpty(server))
                 return url;
             return server.TrimEnd('/') + uri.PathAndQuery;
         }

@@ -174,7 +174,7 @@ namespace UnityEngine
 
     public class GUIUtility
     {
-        internal static string systemCopyBuffer { get; set; } = "";
+        public static string systemCopyBuffer { get; set; } = "";
     }
 
     public static class Random

@@ -12,6 +12,12 @@ public class LanguageTests
         App.Get<settings>().SelectLanguage(1);
         App.Frames(2);
         Assert.Equal(App.Text("_SETTINGS", "fi"), App.Get<translatorMenu>().txtSettings.text);
+        // Set once a language, not again every frame.
+        var texts = new[] { App.Get<translatorMenu>().txtSettings, App.Get<translatorTiming>().txtSkip, App.Get<translator_programs>().tabGroups, App.Get<translator_departments>().txtSelectDepartment, App.Get<translator_statistics>().txtSearchButton };
+        foreach (var text in texts)
+            text.text = "";
+        App.Frames(1);
+        Assert.All(texts, text => Assert.Equal("", text.text));
 
         string video = Path.Combine(globals.sDataPath, "101.mp4");
         File.WriteAllText(video, "video");

@@ -27,6 +27,7 @@ public class translator_programs : MonoBehaviour {
 
 	void Update () {
 		if(iPrevLanguage==globals.iSettingsLanguage){return;}
+		iPrevLanguage	=globals.iSettingsLanguage;
 		tabGroups.text				=parser.Txt("_GROUPS");
 		tabFavourites.text			=parser.Txt("_FAVOURITES");
 

@@ -23,6 +23,7 @@ public class translator_statistics : MonoBehaviour {
 	void Start () {}
 	void Update () {
 		if(iPrevLanguage==globals.iSettingsLanguage){return;}
+		iPrevLanguage	=globals.iSettingsLanguage;
 		txtScaleCap		.text	=parser.Txt("_TIME_FRAME");
 		txtTitleDays	.text	=parser.Txt("_DAYS");
 		txtTitleExCount	.text	=parser.Txt("_TOTAL");

@@ -19,6 +19,7 @@ public class translatorMenu : MonoBehaviour
         {
             return;
         }
+        iPrevLanguage = globals.iSettingsLanguage;
         txtHelp.text = parser.Txt("_HELP");
         txtPrograms.text = parser.Txt("_PROGRAMS");
         txtStatistics.text = parser.Txt("_STATISTICS");

@@ -18,6 +18,7 @@ public class translatorTiming : MonoBehaviour
         {
             return;
         }
+        iPrevLanguage = globals.iSettingsLanguage;
         txtSelect.text = parser.Txt("_CHOOSE_EXERCISE");
         txtDelay.text = parser.Txt("_START_AFTER_10_MIN");
         txtSkip.text = parser.Txt("_SKIP_THIS_TIME");

@@ -19,6 +19,7 @@ public Text txtSelectDepartment;
 		{
 			return;
 		}
+		iPrevLanguage=globals.iSettingsLanguage;
 
 		txtSelectDepartment.text=parser.Txt("_SELECT_DEPARTMENT");
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -40,11 +41,17 @@ public class ReportingTests
         long now = globals.GetEpoch() - 60;
         App.Start("update tbl_settings set firsttime = 0, lic = 'TESTCOMPANY00000001320991231ZZ'; insert into tbl_views values (" + now + ", 101, 1), (" + (now + 1) + ", 102, 1), (" + (now + 2) + ", 103, 2)");
         PlayerPrefs.SetString("lictype", "company");
-        PlayerPrefs.SetString("Reporting", App.Server);
         PlayerPrefs.SetString("Department", "Sales");
         App.Restart();
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "user2.db")));
         string database = Path.Combine(App.ServerData, "static", "TESTCOMPANY000000013.db");
+        // No reporting server set: nothing is uploaded.
+        App.Frames(60);
+        Thread.Sleep(2000);
+        Assert.False(File.Exists(database));
+
+        PlayerPrefs.SetString("Reporting", App.Server);
+        App.Restart();
         Assert.True(App.Until(() => File.Exists(database) && PlayerPrefs.GetInt("ReportUpload") != 0, 0.05f));
         Assert.True(App.Until(() => App.Http("/report/usercount/TESTCOMPANY000000013/0/" + (now + 10) + "/Sales") == "OK:1:2:1", 0.05f));
         Assert.Equal("OK " + (now + 1), App.Http("/get_ref/TESTCOMPANY000000013/key/" + globals.sSettingsUserCode + "/Sales"));

@@ -15,8 +15,8 @@ public class uploader : MonoBehaviour {
 				if( ! globals.bPersonalLicencing){
 					iEpoch=PlayerPrefs.GetInt("ReportUpload");
 					if(globals.GetEpoch() -(60*60*12) > iEpoch){
-						string sReporting="http://"+PlayerPrefs.GetString("Reporting");
-						sReporting="https://reporting.example/REPORTING_ENDPOINT_PLACEHOLDER";
+						string sReporting=PlayerPrefs.GetString("Reporting");
+						if(""!=sReporting){sReporting=sReporting+"/REPORTING_ENDPOINT_PLACEHOLDER";}
 						Debug.Log("reporting server:"+sReporting);
 						if(10<sReporting.Length){
 							List<IMultipartFormSection> formData=new List<IMultipartFormSection>();

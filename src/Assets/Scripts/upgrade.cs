@@ -17,7 +17,7 @@ public class upgrade : MonoBehaviour {
 		string sOs	="windows";
 		yield return new WaitForSeconds(5);
 
-		if(globals.bStandalone){yield return null;}
+		if(globals.bStandalone){yield break;}
 		string sFileServer="https://downloads.example/latest/"+sOs+".txt";
 		Debug.Log(sFileServer);
 		using (UnityWebRequest www=UnityWebRequest.Get(sFileServer)){

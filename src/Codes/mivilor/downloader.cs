@@ -173,7 +173,7 @@ public class downloader : MonoBehaviour
         }
 
         if(true == globals.bStandalone) {
-            yield return null;
+            yield break;
         }
 
         yield return new WaitForSeconds(3f);

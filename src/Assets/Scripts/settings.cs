@@ -373,7 +373,7 @@ public class settings : MonoBehaviour
 
         int iQualityH264Original = PlayerPrefs.GetInt("qualityh264", 0);
         iQualityOriginal = PlayerPrefs.GetInt("quality", 999);
-        iMusicOriginal = PlayerPrefs.GetInt("music", 999);
+        iMusicOriginal = PlayerPrefs.GetInt("music", 1);
 
         if (tglMusic.isOn)  {
             globals.bMusic = true;

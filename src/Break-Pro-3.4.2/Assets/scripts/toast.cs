@@ -17,6 +17,7 @@ public class toast : MonoBehaviour
 		myProcess.StartInfo.FileName = sExe;
 		myProcess.StartInfo.Arguments = "-notify -"+globals.iSettingsLanguage;
 		myProcess.Start();
+		myProcess.Dispose();
 	}
 
 	// Use this for initialization

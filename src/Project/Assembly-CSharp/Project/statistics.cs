@@ -460,7 +460,7 @@ public class statistics : MonoBehaviour {
 				{
 					l1.text = "0";
 				} else {
-					l1.text = (nUsers / ovuser).ToString();
+					l1.text = ((float)nUsers / (float)ovuser).ToString("F1");
 				}
 			}
 		}

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3, 4: activation by e-mail and PIN, and by licence key.
+// Activation by e-mail and PIN, and by licence key.
 public class ActivationTests
 {
     [Fact]

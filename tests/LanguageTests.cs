@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 2: language; job 20: help.
+// Language and help.
 public class LanguageTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14, 15 and 16: media, subtitles, exercise guide image.
+// Media, subtitles, exercise guide image.
 public class MediaTests
 {
     static string ServerFile(string folder, string name, string content)

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 9: break reminder.
+// Break reminder.
 public class ReminderTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 12 and 13: department choice and usage reporting.
+// Department choice and usage reporting.
 public class ReportingTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 17, 19, 21, 22 and 23: upgrade check, quit dialog, screen helpers, clipboard, plug-in examples.
+// Upgrade check, quit dialog, screen helpers, clipboard, plug-in examples.
 public class ScreenTests
 {
     [Fact]

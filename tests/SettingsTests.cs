@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 7: settings; job 8: volume.
+// Settings and volume.
 public class SettingsTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using Microsoft.Win32;
 using UnityEngine;
 using Xunit;
 
-// Job 1: start and route.
+// Start and route.
 public class StartTests
 {
     // Not a licence: "ZZ" is no checksum.

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 10 and 11: personal and company statistics.
+// Personal and company statistics.
 public class StatisticsTests
 {
     static string Shown(string name)

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5, 6 and 18: terms of use, background licence work, purchase.
+// Terms of use, background licence work, purchase.
 public class TermsTests
 {
     static string Terms(string name)

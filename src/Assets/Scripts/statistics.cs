@@ -41,12 +41,12 @@ public class statistics : MonoBehaviour {
 
 	void Start () 
 	{
-		int r1 = 0;
+		int i = 0;
 
-		for ( r1 = 0; r1 < 52; r1++)
+		for ( i = 0; i < 52; i++)
 		{
-			Bars[r1] = GameObject.Find("Bar (" + r1.ToString() + ")").GetComponent<Image>();
-			BarLabels[r1] = GameObject.Find("BarLabel (" + r1.ToString() + ")").GetComponent<Text>();
+			Bars[i] = GameObject.Find("Bar (" + i.ToString() + ")").GetComponent<Image>();
+			BarLabels[i] = GameObject.Find("BarLabel (" + i.ToString() + ")").GetComponent<Text>();
 		}
 		lrStatistics.SetActive(false);
 	}
@@ -68,12 +68,12 @@ public class statistics : MonoBehaviour {
 
 	public void Click () 
 	{
-		string r1 = "";
+		string sSelection = "";
 
-		r1 = GetSelection();
-		if ( "" != r1 )
+		sSelection = GetSelection();
+		if ( "" != sSelection )
 		{
-			sSelected = r1;
+			sSelected = sSelection;
 			UnityEngine.Debug.Log( "Selected:" + sSelected );
 		} 
 		else 
@@ -107,20 +107,20 @@ public class statistics : MonoBehaviour {
 
 	void CreateDepartmentList(string sDepartments)
 	{
-		string[] r1;
-		int r2 = 0;
+		string[] sNames;
+		int i = 0;
 		int iCol = 1;
 
-		r1 = sDepartments.Split('/');
-		for ( r2 = 0; r2 < r1.Length; r2++)
+		sNames = sDepartments.Split('/');
+		for ( i = 0; i < sNames.Length; i++)
 		{
-			if ( r2 > 5 )
+			if ( i > 5 )
 			{
 				iCol = 2;
 			}
-			goListItems[r2] = AddListItem(r1[r2], iCol);
+			goListItems[i] = AddListItem(sNames[i], iCol);
 		}
-		iItems = r2;
+		iItems = i;
 	}
 
 	public void SelectCompanyUsage()
@@ -131,11 +131,11 @@ public class statistics : MonoBehaviour {
 
 	public void SetScale( int iDays )
 	{
-		DateTime dt = System.DateTime.Now;
-		DateTime db = System.DateTime.Now.AddDays(1-iDays);
+		DateTime dtEnd = System.DateTime.Now;
+		DateTime dtBegin = System.DateTime.Now.AddDays(1-iDays);
 
-		sBegin = db.Day.ToString() + "." + db.Month.ToString() + "." + db.Year.ToString();
-		sEnd = dt.Day.ToString() + "." + dt.Month.ToString() + "." + dt.Year.ToString();
+		sBegin = dtBegin.Day.ToString() + "." + dtBegin.Month.ToString() + "." + dtBegin.Year.ToString();
+		sEnd = dtEnd.Day.ToString() + "." + dtEnd.Month.ToString() + "." + dtEnd.Year.ToString();
 		txtBegin.text = sBegin;
 		txtEnd.text = sEnd;
 		Search();
@@ -143,13 +143,12 @@ public class statistics : MonoBehaviour {
 
 	private DateTime ParseDate( string sDate )
 	{
-		string sfullface = "d'.'M'.'yyyy HH:mm:ss";
-		return DateTime.ParseExact( sDate, sfullface, null );
+		return DateTime.ParseExact( sDate, "d'.'M'.'yyyy HH:mm:ss", null );
 	}
 
 	public void SelectDepartment()
 	{
-		int r1 = 0;
+		int i = 0;
 
 		goDepartment.SetActive(true);
 		goBars.SetActive(false);
@@ -160,9 +159,9 @@ public class statistics : MonoBehaviour {
 		} 
 		else 
 		{
-			for ( r1 = 0; r1 < iItems; r1++)
+			for ( i = 0; i < iItems; i++)
 			{
-				GameObject go = goListItems[r1];
+				GameObject go = goListItems[i];
 				Toggle t = go.transform.GetComponent<Toggle>();
 				t.isOn = false;
 			}
@@ -185,7 +184,7 @@ public class statistics : MonoBehaviour {
 
 	void GetUserReportV1()
 	{
-		int r1 = 0;
+		int i = 0;
 		float fratemax = 0;
 
 		globals.ExitTimerReset();
@@ -193,16 +192,16 @@ public class statistics : MonoBehaviour {
 		goDepartment.SetActive(false);
 		goBars.SetActive(true);
 
-		for ( r1 = 0; r1 < 52; r1++)
+		for ( i = 0; i < 52; i++)
 		{
-			Bars[r1].gameObject.SetActive(false);
-			BarLabels[r1].gameObject.SetActive(false);
+			Bars[i].gameObject.SetActive(false);
+			BarLabels[i].gameObject.SetActive(false);
 		}
 
 		DateTime create;
 		DateTime enddate;
-		DateTime enddate2;
-		int INDEX = 52;
+		DateTime begindate;
+		int iBars = 52;
 		int valuemax = 0;
 		int totalsum = 0;
 		long from = 0;
@@ -210,13 +209,13 @@ public class statistics : MonoBehaviour {
 
 		create = ParseDate(sBegin + " 00:00:01");
 		enddate = ParseDate(sEnd + " 23:59:59");
-		enddate2 = create;
-		int iDays = (int)(enddate - enddate2).TotalDays;
+		begindate = create;
+		int iDays = (int)(enddate - begindate).TotalDays;
 
-		for ( r1 = 0; r1 < INDEX; r1++)
+		for ( i = 0; i < iBars; i++)
 		{
-			Bars[r1].gameObject.SetActive(true);
-			BarLabels[r1].gameObject.SetActive(true);
+			Bars[i].gameObject.SetActive(true);
+			BarLabels[i].gameObject.SetActive(true);
 			from = globals.ToUnixTime( create );
 			if ( iDays > 52 )
 			{
@@ -226,16 +225,16 @@ public class statistics : MonoBehaviour {
 			}
 			if ( true == globals.bStatCompany )
 			{
-				iValues[r1] = dbCompany.QueryCount( from, to );
+				iValues[i] = dbCompany.QueryCount( from, to );
 			} else {
-				iValues[r1] = db.QueryCount( from, to );
+				iValues[i] = db.QueryCount( from, to );
 			}
-			totalsum += iValues[r1];
-			if ( iValues[r1] > valuemax )
+			totalsum += iValues[i];
+			if ( iValues[i] > valuemax )
 			{
-				valuemax = iValues[r1];
+				valuemax = iValues[i];
 			}
-			BarLabels[r1].text = create.Day.ToString() + "\n" + create.Month.ToString();
+			BarLabels[i].text = create.Day.ToString() + "\n" + create.Month.ToString();
 			if ( iDays > 52 )
 			{
 				create = create.AddDays(7);
@@ -245,68 +244,68 @@ public class statistics : MonoBehaviour {
 
 			if ( create >= enddate )
 			{
-				r1++;
+				i++;
 				break;
 			}
 		}
-		INDEX = r1;
+		iBars = i;
 
-		for ( r1 = 0; r1 < INDEX; r1++)
+		for ( i = 0; i < iBars; i++)
 		{
 			float fPercent;
 			if ( 0 == valuemax )
 			{
 				fPercent = 0;
 			} else {
-				fPercent = (float)iValues[r1]/(float)valuemax;
+				fPercent = (float)iValues[i]/valuemax;
 			}
-			Bars[r1].rectTransform.localScale = new Vector3 (1,fPercent,1);
+			Bars[i].rectTransform.localScale = new Vector3 (1,fPercent,1);
 		}
 
 		fratemax = valuemax;
-		Text l1 = GameObject.Find("labStat1").GetComponent<Text>();
-		l1.text = fratemax.ToString("F1");
-		l1 = GameObject.Find("labStat2").GetComponent<Text>();
-		l1.text = (fratemax*0.75f).ToString("F1");
-		l1 = GameObject.Find("labStat3").GetComponent<Text>();
-		l1.text = (fratemax*0.5f).ToString("F1");
-		l1 = GameObject.Find("labStat4").GetComponent<Text>();
-		l1.text = (fratemax*0.25f).ToString("F1");
+		Text labStat = GameObject.Find("labStat1").GetComponent<Text>();
+		labStat.text = fratemax.ToString("F1");
+		labStat = GameObject.Find("labStat2").GetComponent<Text>();
+		labStat.text = (fratemax*0.75f).ToString("F1");
+		labStat = GameObject.Find("labStat3").GetComponent<Text>();
+		labStat.text = (fratemax*0.5f).ToString("F1");
+		labStat = GameObject.Find("labStat4").GetComponent<Text>();
+		labStat.text = (fratemax*0.25f).ToString("F1");
 
-		int nodata = 0;
-		int ovuser = 0;
+		int totaldays = 0;
+		int totalcount = 0;
 
 		if ( true == globals.bStatCompany )
 		{
-			nodata = dbCompany.QueryTotalDays( globals.ToUnixTime(enddate2), globals.ToUnixTime(enddate) );
-			ovuser = dbCompany.QueryTotalCount( globals.ToUnixTime(enddate2), globals.ToUnixTime(enddate) );
+			totaldays = dbCompany.QueryTotalDays( globals.ToUnixTime(begindate), globals.ToUnixTime(enddate) );
+			totalcount = dbCompany.QueryTotalCount( globals.ToUnixTime(begindate), globals.ToUnixTime(enddate) );
 		} else {
-			nodata = db.QueryTotalDays( globals.ToUnixTime(enddate2), globals.ToUnixTime(enddate) );
-			ovuser = db.QueryTotalCount( globals.ToUnixTime(enddate2), globals.ToUnixTime(enddate) );
+			totaldays = db.QueryTotalDays( globals.ToUnixTime(begindate), globals.ToUnixTime(enddate) );
+			totalcount = db.QueryTotalCount( globals.ToUnixTime(begindate), globals.ToUnixTime(enddate) );
 		}
-		l1 = GameObject.Find("txtStatDays").GetComponent<Text>();
-		l1.text = nodata.ToString();
-		l1 = GameObject.Find("txtStatAvg").GetComponent<Text>();
-		if ( nodata > 0 )
+		labStat = GameObject.Find("txtStatDays").GetComponent<Text>();
+		labStat.text = totaldays.ToString();
+		labStat = GameObject.Find("txtStatAvg").GetComponent<Text>();
+		if ( totaldays > 0 )
 		{
-			l1.text = ((float)ovuser/(float)nodata).ToString("F1");
+			labStat.text = ((float)totalcount/totaldays).ToString("F1");
 		} else {
-			l1.text = "0";
+			labStat.text = "0";
 		}
-		l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-		l1.text = "0";
+		labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+		labStat.text = "0";
 		txtUsers.text = "0";
 
 		if ( true == globals.bStatCompany )
 		{
-			int usercount = dbCompany.QueryUserCount( globals.ToUnixTime(enddate2), globals.ToUnixTime(enddate) );
+			int usercount = dbCompany.QueryUserCount( globals.ToUnixTime(begindate), globals.ToUnixTime(enddate) );
 			txtUsers.text = usercount.ToString();
 			if ( 0 != usercount )
 			{
-				l1.text = ovuser.ToString();
+				labStat.text = totalcount.ToString();
 			}
 		} else {
-			l1.text = ovuser.ToString();
+			labStat.text = totalcount.ToString();
 		}
 
 	}
@@ -373,11 +372,11 @@ public class statistics : MonoBehaviour {
 
 	private IEnumerator GetCompanyReport2(string sDepartment)
 	{
-		int r1 = 0;
-		string rs1 = "";
-		int r2 = 0;
+		int i = 0;
+		string sURL = "";
+		int iValue = 0;
 		string sWhat = "";
-		int r3 = 0;
+		int iBars = 0;
 		float fmax = 0;
 
 		yield return new WaitForSeconds(0.1f);
@@ -404,129 +403,129 @@ public class statistics : MonoBehaviour {
 
 		globals.bStatCompany = true;
 
-		Text l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-		l1.text = "-";
-		l1 = GameObject.Find("txtStatDays").GetComponent<Text>();
-		l1.text = "-";
-		l1 = GameObject.Find("txtStatAvg").GetComponent<Text>();
-		l1.text = "-";
-		l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-		l1.text = "-";
+		Text labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+		labStat.text = "-";
+		labStat = GameObject.Find("txtStatDays").GetComponent<Text>();
+		labStat.text = "-";
+		labStat = GameObject.Find("txtStatAvg").GetComponent<Text>();
+		labStat.text = "-";
+		labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+		labStat.text = "-";
 		
-		for ( r3 = 0; r3 < 52; r3++)
+		for ( i = 0; i < 52; i++)
 		{
-			Bars[r3].gameObject.SetActive(false);
-			BarLabels[r3].gameObject.SetActive(false);
+			Bars[i].gameObject.SetActive(false);
+			BarLabels[i].gameObject.SetActive(false);
 		}
 
-		rs1 = globals.sReportingServer + "/report/usercount/" + globals.sSettingsLicCode.Substring(0,20) + "/" + globals.ToUnixTime(create).ToString() + "/" + globals.ToUnixTime(enddate).ToString() + "/" + sDepartment;
-		UnityWebRequest www = UnityWebRequest.Get(rs1);
+		sURL = globals.sReportingServer + "/report/usercount/" + globals.sSettingsLicCode.Substring(0,20) + "/" + globals.ToUnixTime(create).ToString() + "/" + globals.ToUnixTime(enddate).ToString() + "/" + sDepartment;
+		UnityWebRequest www = UnityWebRequest.Get(sURL);
 		yield return www.Send();
 
 		if (www.isNetworkError || www.isHttpError) {
 			UnityEngine.Debug.Log (www.error);
-			l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-			l1.text = "ER:1";
-			l1 = GameObject.Find("txtStatDays").GetComponent<Text>();
-			l1.text = "???";
-			l1 = GameObject.Find("txtStatAvg").GetComponent<Text>();
-			l1.text = "???";
-			l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-			l1.text = "???";
+			labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+			labStat.text = "ER:1";
+			labStat = GameObject.Find("txtStatDays").GetComponent<Text>();
+			labStat.text = "???";
+			labStat = GameObject.Find("txtStatAvg").GetComponent<Text>();
+			labStat.text = "???";
+			labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+			labStat.text = "???";
 		} else {
 			UnityEngine.Debug.Log (www.downloadHandler.text);
-			string r1x = www.downloadHandler.text;
-			int nUsers = 0;
-			int ovuser = 0;
+			string sResponse = www.downloadHandler.text;
+			int totalcount = 0;
+			int totaldays = 0;
 
-			string[] r1s = r1x.Split(':');
-			if ( 4 != r1s.Length )
+			string[] sParts = sResponse.Split(':');
+			if ( 4 != sParts.Length )
 			{
-				l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-				l1.text = "ER:2";
+				labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+				labStat.text = "ER:2";
 				yield break;
 			}
-			if ("OK" == r1s[0])
+			if ("OK" == sParts[0])
 			{
-				nUsers = int.Parse( r1s[2] );
-				ovuser = int.Parse( r1s[3] );
-				txtUsers.text = r1s[1];
-				l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-				l1.text = nUsers.ToString();
-				l1 = GameObject.Find("txtStatDays").GetComponent<Text>();
-				l1.text = ovuser.ToString();
-				l1 = GameObject.Find("txtStatAvg").GetComponent<Text>();
-				if ( ( 0 == ovuser ) || ( 0 == nUsers ) )
+				totalcount = int.Parse( sParts[2] );
+				totaldays = int.Parse( sParts[3] );
+				txtUsers.text = sParts[1];
+				labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+				labStat.text = totalcount.ToString();
+				labStat = GameObject.Find("txtStatDays").GetComponent<Text>();
+				labStat.text = totaldays.ToString();
+				labStat = GameObject.Find("txtStatAvg").GetComponent<Text>();
+				if ( ( 0 == totaldays ) || ( 0 == totalcount ) )
 				{
-					l1.text = "0";
+					labStat.text = "0";
 				} else {
-					l1.text = ((float)nUsers / (float)ovuser).ToString("F1");
+					labStat.text = ((float)totalcount / totaldays).ToString("F1");
 				}
 			}
 		}
 
-		rs1 = globals.sReportingServer + "/report/excount/" + globals.sSettingsLicCode.Substring(0,20) + "/" + globals.ToUnixTime(create).ToString() + "/" + globals.ToUnixTime(enddate).ToString() + "/" + sWhat + "/" + sDepartment;
-		UnityWebRequest wwwb = UnityWebRequest.Get(rs1);
+		sURL = globals.sReportingServer + "/report/excount/" + globals.sSettingsLicCode.Substring(0,20) + "/" + globals.ToUnixTime(create).ToString() + "/" + globals.ToUnixTime(enddate).ToString() + "/" + sWhat + "/" + sDepartment;
+		UnityWebRequest wwwb = UnityWebRequest.Get(sURL);
 		yield return wwwb.Send();
 		
 		if (wwwb.isNetworkError || wwwb.isHttpError) {
 			UnityEngine.Debug.Log (wwwb.error);
-			l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-			l1.text = "ER:3";
-			l1 = GameObject.Find("txtStatDays").GetComponent<Text>();
-			l1.text = "???";
-			l1 = GameObject.Find("txtStatAvg").GetComponent<Text>();
-			l1.text = "???";
-			l1 = GameObject.Find("txtStatTotal").GetComponent<Text>();
-			l1.text = "???";
+			labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+			labStat.text = "ER:3";
+			labStat = GameObject.Find("txtStatDays").GetComponent<Text>();
+			labStat.text = "???";
+			labStat = GameObject.Find("txtStatAvg").GetComponent<Text>();
+			labStat.text = "???";
+			labStat = GameObject.Find("txtStatTotal").GetComponent<Text>();
+			labStat.text = "???";
 			yield break;
 		} else {
-			string r2x = wwwb.downloadHandler.text;
-			UnityEngine.Debug.Log (r2x );
-			string[] r2s;
-			if ( "NO_DATA" != r2x )
+			string sResponse = wwwb.downloadHandler.text;
+			UnityEngine.Debug.Log (sResponse );
+			string[] sPairs;
+			if ( "NO_DATA" != sResponse )
 			{
-				r2s = wwwb.downloadHandler.text.Split(',');
+				sPairs = wwwb.downloadHandler.text.Split(',');
 			} else {
 				yield break;
 			}
 			Dictionary<string, string> pairs = new Dictionary<string , string>();
-			for ( r1 = 0; r1 < r2s.Length; r1++)
+			for ( i = 0; i < sPairs.Length; i++)
 			{
-				string[] r3x = r2s[r1].Split(':');
-				if ( 2 == r3x.Length )
+				string[] sPair = sPairs[i].Split(':');
+				if ( 2 == sPair.Length )
 				{
-					pairs.Add( r3x[0], r3x[1] );
+					pairs.Add( sPair[0], sPair[1] );
 				}
 			}
 			create = ParseDate(sBegin + " 00:00:01");
 			enddate = ParseDate(sEnd + " 23:59:59");
-			r1 = 0;
-			r2 = 0;
-			string sT1;
+			i = 0;
+			iValue = 0;
+			string sKey;
 			
-			while( ( create <= enddate ) && ( r1 < 52 ) ) 
+			while( ( create <= enddate ) && ( i < 52 ) ) 
 			{
 				if ( "week" == sWhat )
 				{
 					int weekNumber = GetWeekNumber(create);
-					sT1 = create.ToString("yyyy-" + weekNumber.ToString() );
+					sKey = create.ToString("yyyy-" + weekNumber.ToString() );
 				} else {
-					sT1 = create.ToString ("yyyy-MM-dd");
+					sKey = create.ToString ("yyyy-MM-dd");
 				}
-				if ( true == pairs.ContainsKey(sT1) )
+				if ( true == pairs.ContainsKey(sKey) )
 				{
-					r2 = int.Parse( pairs[sT1] );
+					iValue = int.Parse( pairs[sKey] );
 				} else {
-					r2 = 0;
+					iValue = 0;
 				}
-				iValues[r1] = r2;
-				if ( r2 > fmax )
+				iValues[i] = iValue;
+				if ( iValue > fmax )
 				{
-					fmax = r2;
+					fmax = iValue;
 				}
-				BarLabels[r1].text = create.Day.ToString() + "\n" + create.Month.ToString();
-				r1++;
+				BarLabels[i].text = create.Day.ToString() + "\n" + create.Month.ToString();
+				i++;
 				if ( "week" == sWhat )
 				{
 					create = create.AddDays(7);
@@ -536,33 +535,32 @@ public class statistics : MonoBehaviour {
 			}
 			if ( 0 != fmax )
 			{
-				r3 = r1;
-				for ( r1 = 0; r1 < r3; r1++)
+				iBars = i;
+				for ( i = 0; i < iBars; i++)
 				{
 					float fPercent;
-					Bars[r1].gameObject.SetActive(true);
-					BarLabels[r1].gameObject.SetActive(true);
+					Bars[i].gameObject.SetActive(true);
+					BarLabels[i].gameObject.SetActive(true);
 					if ( 0 == fmax )
 					{
 						fPercent = 0;
 					} else {
-						fPercent = (float)iValues[r1]/(float)fmax;
+						fPercent = (float)iValues[i]/fmax;
 					}
-					Bars[r1].rectTransform.localScale = new Vector3 (1,fPercent,1);
+					Bars[i].rectTransform.localScale = new Vector3 (1,fPercent,1);
 				}
 			}
 
 		}
 
-		float fratemax = fmax;
-		l1 = GameObject.Find("labStat1").GetComponent<Text>();
-		l1.text = fratemax.ToString("F1");
-		l1 = GameObject.Find("labStat2").GetComponent<Text>();
-		l1.text = (fratemax*0.75f).ToString("F1");
-		l1 = GameObject.Find("labStat3").GetComponent<Text>();
-		l1.text = (fratemax*0.5f).ToString("F1");
-		l1 = GameObject.Find("labStat4").GetComponent<Text>();
-		l1.text = (fratemax*0.25f).ToString("F1");
+		labStat = GameObject.Find("labStat1").GetComponent<Text>();
+		labStat.text = fmax.ToString("F1");
+		labStat = GameObject.Find("labStat2").GetComponent<Text>();
+		labStat.text = (fmax*0.75f).ToString("F1");
+		labStat = GameObject.Find("labStat3").GetComponent<Text>();
+		labStat.text = (fmax*0.5f).ToString("F1");
+		labStat = GameObject.Find("labStat4").GetComponent<Text>();
+		labStat.text = (fmax*0.25f).ToString("F1");
 	}
 
 	public void GetPersonalReport()
@@ -575,7 +573,7 @@ public class statistics : MonoBehaviour {
 
 	void Update() 
 	{
-		if ( ( 5 == globals.iProgramState ) && ( false == globals.bFirstQueryDone) )
+		if ( ( (int)globals.programState.statistics == globals.iProgramState ) && ( false == globals.bFirstQueryDone) )
 		{
 			SetScale(7);
 			globals.bFirstQueryDone = true;

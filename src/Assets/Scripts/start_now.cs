@@ -29,15 +29,15 @@ public class start_now : MonoBehaviour {
 
 	public void Randomize()
 	{
-		int r1 = 0;
-		int r2 = 0;
-		List<int> li1 = new List<int> ();
-		List<int> li2 = new List<int>();
+		int i = 0;
+		int iPick = 0;
+		List<int> liFresh = new List<int> ();
+		List<int> liRecent = new List<int>();
 		if (( 1 == globals.iRandomSettings ) && ( globals.iFavCount >= 3 ))
 		{
-			for ( r1 = 0; r1 < globals.iFavCount; r1++)
+			for ( i = 0; i < globals.iFavCount; i++)
 			{
-				iPool[r1] = globals.iFavourites[r1];
+				iPool[i] = globals.iFavourites[i];
 			}
 			iPoolSize = globals.iFavCount;
 			if ( globals.iRandomPos >= globals.iFavCount )
@@ -49,60 +49,60 @@ public class start_now : MonoBehaviour {
 			return;
 		}
 
-		for ( r1 = 0; r1 < globals.iRandomPoolSize; r1++) 
+		for ( i = 0; i < globals.iRandomPoolSize; i++) 
 		{
-			int id = globals.iRandomPool[r1];
-			int maxb = 0;
+			int id = globals.iRandomPool[i];
+			int iDeep = 0;
 			if ( globals.iRandomPoolSize < 5 )
 			{
-				maxb = globals.iRandomPoolSize - 1;
+				iDeep = globals.iRandomPoolSize - 1;
 			} 
 			else 
 			{
-				maxb = 6;
+				iDeep = 6;
 			}
-			if ( true == db.CheckExHistory( id, maxb ) )
+			if ( true == db.CheckExHistory( id, iDeep ) )
 			{
-				li1.Add( globals.iRandomPool[r1] );
+				liFresh.Add( globals.iRandomPool[i] );
 			} 
 			else 
 			{
-				li2.Add( globals.iRandomPool[r1] );
+				liRecent.Add( globals.iRandomPool[i] );
 			}
 		}
 
-		for ( r1 = 0; r1 < 20; r1++)
+		for ( i = 0; i < 20; i++)
 		{
-			if ( 0 == li1.Count )
+			if ( 0 == liFresh.Count )
 			{
 				break;
 			}
-			r2 = UnityEngine.Random.Range( 0, li1.Count );
-			iPool[r1] = li1[r2];
-			li1.RemoveAt(r2);
+			iPick = UnityEngine.Random.Range( 0, liFresh.Count );
+			iPool[i] = liFresh[iPick];
+			liFresh.RemoveAt(iPick);
 		}
 
-		for (; r1 < 20; r1++)
+		for (; i < 20; i++)
 		{
-			if ( 0 == li2.Count )
+			if ( 0 == liRecent.Count )
 			{
 				break;
 			}
-			r2 = UnityEngine.Random.Range( 0, li2.Count );
-			iPool[r1] = li2[r2];
-			li2.RemoveAt(r2);
+			iPick = UnityEngine.Random.Range( 0, liRecent.Count );
+			iPool[i] = liRecent[iPick];
+			liRecent.RemoveAt(iPick);
 		}
-		iPoolSize = r1;
+		iPoolSize = i;
 		iPoolPos = 0;
 	}
 
 	void ShowSelected()
 	{
-		int r1 = iPool [iPoolPos];
-		if (r1 == 0)
+		int iVideo = iPool [iPoolPos];
+		if (iVideo == 0)
 			return;
-		txtSelected.text = globals.sNames [r1].ToUpper ();
-		ExImage.sprite = Resources.Load ("ExImages/" + r1.ToString () + "_296x296", typeof(Sprite)) as Sprite;
+		txtSelected.text = globals.sNames [iVideo].ToUpper ();
+		ExImage.sprite = Resources.Load ("ExImages/" + iVideo.ToString () + "_296x296", typeof(Sprite)) as Sprite;
 	}
 
 	public void Next()

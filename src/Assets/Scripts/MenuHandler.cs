@@ -52,26 +52,26 @@ public class MenuHandler : MonoBehaviour {
             if (args[i] == "-mode_timing")
             {
                 globals.iNotifyCount = 5;
-                return 4;
+                return (int)globals.programState.timing;
             }
             else if (args[i] == "-mode_ex")
             {
-                return 3;
+                return (int)globals.programState.programs;
             }
             else if (args[i] == "-mode_settings")
             {
-                return 2;
+                return (int)globals.programState.settings;
             }
             else if (args[i] == "-mode_statistics")
             {
-                return 5;
+                return (int)globals.programState.statistics;
             }
             else if (args[i] == "-mode_help")
             {
-                return 6;
+                return (int)globals.programState.help;
             }
         }
-        return 4; //timing default
+        return (int)globals.programState.timing;
     }
 
     public IEnumerator StartExitCounter(float countdownValue = 600.0f)

@@ -227,7 +227,7 @@ public class downloader : MonoBehaviour
     {
 
         if (true == isDownload) {
-            if (3 != globals.iProgramState) {
+            if ((int)globals.programState.programs != globals.iProgramState) {
                 globals.bDownloadAll = false;
             }
         }

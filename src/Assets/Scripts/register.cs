@@ -34,7 +34,7 @@ public class register : MonoBehaviour {
 		StateChange(0);
 		inputEmail.text = "";
 		inputPin.text = "";
-		globals.iProgramState = 0;
+		globals.iProgramState = (int)globals.programState.language;
 	}
 
 

@@ -366,7 +366,7 @@ public class settings : MonoBehaviour
         int iQualityOriginal = 0;
         int iMusicOriginal = 0;
 
-        if (2 != globals.iProgramState)
+        if ((int)globals.programState.settings != globals.iProgramState)
             return;
         if (globals.bSaveDisable)
             return;

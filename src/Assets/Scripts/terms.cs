@@ -116,7 +116,7 @@ public class terms : MonoBehaviour
 
 	public void Back()
 	{
-		globals.iProgramState=0;
+		globals.iProgramState=(int)globals.programState.language;
 	}
 
 public void AcceptTerms()

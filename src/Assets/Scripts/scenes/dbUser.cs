@@ -364,7 +364,7 @@ public class dbUser : MonoBehaviour {
 
 	void Update()
 	{
-		if ( globals.bSettingsNeedSave && globals.iProgramState != 0 && !globals.bSaveDisable ){
+		if ( globals.bSettingsNeedSave && globals.iProgramState != (int)globals.programState.language && !globals.bSaveDisable ){
 			SaveSettings();
 			globals.bSettingsNeedSave = false;
 		}

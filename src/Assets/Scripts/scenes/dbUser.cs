@@ -233,11 +233,11 @@ public class dbUser : MonoBehaviour {
 	}
 
 
-	public void LogView(int ivideo, int iStatus)
+	public void LogView(int iVideo, int iStatus)
 	{
 		string sSql = "";
 		
-		sSql = "INSERT INTO tbl_views(timestamp, video, status) VALUES(strftime('%s','now'), " + ivideo.ToString() + ", " + iStatus.ToString() + ")"; 
+		sSql = "INSERT INTO tbl_views(timestamp, video, status) VALUES(strftime('%s','now'), " + iVideo.ToString() + ", " + iStatus.ToString() + ")"; 
 		
 		dbManager.QueryGeneric (sSql);  
 
@@ -298,16 +298,16 @@ public class dbUser : MonoBehaviour {
 	public int QueryTotalDays(long lBegin, long lEnd)
 	{
 		string sSql = "";
-		int iRetval_ = 0;
+		int iRetval = 0;
 		
 		sSql = "select count(*) as days from (select distinct  strftime('%Y-%m-%d',date(timestamp,'unixepoch')) from tbl_views WHERE timestamp>" + lBegin.ToString()  + " AND timestamp<" + lEnd.ToString() + "  and status=1)";
 		
 		SimpleDataTable dataTable = dbManager.QueryGeneric(sSql); 
 		foreach (SimpleDataRow row in dataTable.rows) { 
-			iRetval_ = (int)row["days"];
+			iRetval = (int)row["days"];
 		}
 		
-		return iRetval_;
+		return iRetval;
 		
 	}
 

@@ -20,8 +20,7 @@ public class departments : MonoBehaviour
 
     public void Click()
     {
-        string sNewSelection = "";
-        sNewSelection = GetSelection();
+        string sNewSelection = GetSelection();
         if ("" != sNewSelection) {
             sSelected = sNewSelection;
             Debug.Log("Selected:" + sSelected);
@@ -79,7 +78,7 @@ public class departments : MonoBehaviour
     private GameObject AddListItem(string sValue) {
         GameObject newObj;
 
-        newObj = (GameObject)Instantiate(goDepartment, Parent);
+        newObj = Instantiate(goDepartment, Parent);
         newObj.SetActive(true);
         newObj.transform.Find("Label").GetComponent<Text>().text = sValue;
 

@@ -155,7 +155,6 @@ public class downloader : MonoBehaviour
             else {
                 String path = (globals.sDataPath + "/" + sFile + ".mp4");
                 Debug.Log(path);
-                ulong ulSize = request.downloadedBytes;
                 System.IO.File.WriteAllBytes(path, request.downloadHandler.data);
                 print(path);
                 globals.iDownloadStatus = 1;

@@ -61,36 +61,36 @@ public class translatorTerms : MonoBehaviour
 		if(1==globals.iSettingsLanguage)
 		{
 			TextAsset txtAsset1;
-			txtAsset1 = (TextAsset)Resources.Load("terms/terms1_fi") as TextAsset;
+			txtAsset1 = (TextAsset)Resources.Load("terms/terms1_fi");
 			txtTerms1.text = txtAsset1.text;
 			txtTerms1P.text = txtAsset1.text;
 
 			TextAsset txtAsset2;
-			txtAsset2 = (TextAsset)Resources.Load("terms/terms2_fi") as TextAsset;
+			txtAsset2 = (TextAsset)Resources.Load("terms/terms2_fi");
 			txtTerms2.text = txtAsset2.text;
 			txtTerms2P.text = txtAsset2.text;
 		}
 		else if(3==globals.iSettingsLanguage)
 		{
 			TextAsset txtAsset1;
-			txtAsset1 = (TextAsset)Resources.Load("terms/terms1_se") as TextAsset;
+			txtAsset1 = (TextAsset)Resources.Load("terms/terms1_se");
 			txtTerms1.text = txtAsset1.text;
 			txtTerms1P.text = txtAsset1.text;
 
 			TextAsset txtAsset2;
-			txtAsset2 = (TextAsset)Resources.Load("terms/terms2_se") as TextAsset;
+			txtAsset2 = (TextAsset)Resources.Load("terms/terms2_se");
 			txtTerms2.text = txtAsset2.text;
 			txtTerms2P.text = txtAsset2.text;
 		}
 		else
 		{
 			TextAsset txtAsset1;
-			txtAsset1 = (TextAsset)Resources.Load("terms/terms1_en") as TextAsset;
+			txtAsset1 = (TextAsset)Resources.Load("terms/terms1_en");
 			txtTerms1.text = txtAsset1.text;
 			txtTerms1P.text = txtAsset1.text;
 
 			TextAsset txtAsset2;
-			txtAsset2 = (TextAsset)Resources.Load("terms/terms2_en") as TextAsset;
+			txtAsset2 = (TextAsset)Resources.Load("terms/terms2_en");
 			txtTerms2.text = txtAsset2.text;
 			txtTerms2P.text = txtAsset2.text;
 		}

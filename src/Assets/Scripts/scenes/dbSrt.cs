@@ -14,7 +14,6 @@ public class dbSrt : MonoBehaviour {
 		int i = 0; 
 		
 		SimpleDataTable dataTable = dbManager.QueryGeneric("select video, language, rowid, begin_time, end_time, subtitle from tbl_srt where language = " +  globals.iSettingsLanguage.ToString() + " and video = " + globals.iSelectedVideo.ToString() + " order by rowid"); 
-		i = 0;
 		
 		print (i);
 

@@ -10,7 +10,7 @@ public class downloadIconHandler : MonoBehaviour {
     public GameObject goText;
     public Text txtPercentage;
     int iStatus = 0; //0 normal, 1 - press download all
-    bool bDowloading = false;
+    bool bDownloading = false;
     bool bFavModePrev = true;
 
     public void SetStatusNormal() {
@@ -24,12 +24,12 @@ public class downloadIconHandler : MonoBehaviour {
 
     public void SetStatusDownloading()
     {
-        bDowloading = true;
+        bDownloading = true;
     }
 
     public void SetStatusDownloadingEnded()
     {
-        bDowloading = false;
+        bDownloading = false;
     }
 
     public bool QueryDownloadAllIcon()
@@ -45,7 +45,7 @@ public class downloadIconHandler : MonoBehaviour {
 
     public bool QueryDownload()
     {
-        if (1 == iStatus || true == bDowloading) {
+        if (1 == iStatus || true == bDownloading) {
             return true;
         }
         else {
@@ -75,11 +75,11 @@ public class downloadIconHandler : MonoBehaviour {
 
         if (null != goButton) {
             if (false == globals.bDownloading) {
-                bDowloading = false;
+                bDownloading = false;
                 iStatus = 0;
             }
             else {
-                bDowloading = true;
+                bDownloading = true;
                 iStatus = 0;
             }
         }
@@ -93,7 +93,7 @@ public class downloadIconHandler : MonoBehaviour {
             }
         }
 
-        if (true == bDowloading) {
+        if (true == bDownloading) {
             goDownload.SetActive(true);
             goHandle.SetActive(true);
             if (0 == iStatus) {
@@ -125,7 +125,7 @@ public class downloadIconHandler : MonoBehaviour {
         }
 
         if(100 == globals.iDownloadProgress) {
-            bDowloading = false;
+            bDownloading = false;
         }
     }
 }

@@ -269,8 +269,8 @@ public void AcceptTerms()
 	IEnumerator  UpdateReportingDepartments()
 	{
 
-		string sLiic = globals.sSettingsLicCode.Substring(0,20);
-		string sUrl="https://admin.vendor.example/public/departments.php?input="+sLiic;
+		string sLic = globals.sSettingsLicCode.Substring(0,20);
+		string sUrl="https://admin.vendor.example/public/departments.php?input="+sLic;
 		while(true)
 		{
 			UnityWebRequest www = UnityWebRequest.Get(sUrl);

@@ -16,7 +16,7 @@ public class translator_feedback : MonoBehaviour
     public CategoryDropdown CatDropdown;
 
 
-    int iPrevlanguage;
+    int iPrevLanguage;
 
     // Use this for initialization
     void Start()
@@ -27,11 +27,11 @@ public class translator_feedback : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(iPrevlanguage==globals.iSettingsLanguage)
+        if(iPrevLanguage==globals.iSettingsLanguage)
         {
             return;
         }
-        iPrevlanguage=globals.iSettingsLanguage;
+        iPrevLanguage=globals.iSettingsLanguage;
 
         txtFeedback.text = parser.Txt("_FEEDBACK");
         txtSummary.text = parser.Txt("_TOPIC");

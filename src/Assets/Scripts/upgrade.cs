@@ -10,7 +10,7 @@ public class upgrade : MonoBehaviour {
 	private string sUrlTarget="";
 	private int iPrevLanguage;
 
-	IEnumerator doVersioCherck() {
+	IEnumerator doVersionCheck() {
 		string sVersionServer="";
 		string[] aFields={""};
 		string sVersion	="";
@@ -53,7 +53,7 @@ public class upgrade : MonoBehaviour {
 	}
 
 	void Start () {
-		if(!globals.bStandalone){StartCoroutine(doVersioCherck());}
+		if(!globals.bStandalone){StartCoroutine(doVersionCheck());}
 	}
 
 	void Update () {

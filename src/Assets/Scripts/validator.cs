@@ -7,7 +7,7 @@ public class validator : MonoBehaviour {
 	public  Text txtTime;
 	public  InputField ifTextField;
 	
-	private string txtPrev="";
+	private string sTextPrev="";
 
 	public  settings objSettings;
 	void SetState(bool bState){
@@ -25,13 +25,13 @@ public class validator : MonoBehaviour {
 		}
 		return;
 	}
-	public bool TimeValidate(string sTmp){
+	public bool TimeValidate(string sTime){
 		string[] aFields={""};
 		string sBeginMin	="";
 		int iBeginHour		=0;
 		int iBeginMin		=0;
-		sTmp=sTmp.Replace(":",".");
-		aFields=sTmp.Split(new[] { '.' });
+		sTime=sTime.Replace(":",".");
+		aFields=sTime.Split(new[] { '.' });
 		if(2   != aFields.Length){		return false;}
 		string	sBeginHour	=aFields[0];
 		sBeginMin	=aFields[1];
@@ -44,14 +44,14 @@ public class validator : MonoBehaviour {
 	}
 	void Start() {}
 	void Update() {
-		if(null!=txtTime && txtPrev != txtTime.text){
+		if(null!=txtTime && sTextPrev != txtTime.text){
 			if(TimeValidate(txtTime.text)){
 				SetState(true);
 				objSettings.SettingsChange();
 			}else{
 				SetState(false);
 			}
-			txtPrev	=txtTime.text;
+			sTextPrev	=txtTime.text;
 		}
 	}
 }

@@ -17,18 +17,18 @@ public class volume : MonoBehaviour {
 	private float fAudioPrev				=0.0f;
 
 	public void SetVolumeBySlider(){
-		float fTmp=0f;
+		float fVolume=0f;
 		if(globals.bGuiSmallScreen){
-			fTmp=AudioSliderBig.value;
+			fVolume=AudioSliderBig.value;
 			fAudioPrev 	= AudioSliderBig.value;
 			globals.iVolume	=(int)(AudioSliderBig.value*1000);
 		}else{
-			fTmp=AudioSlider.value;
+			fVolume=AudioSlider.value;
 			fAudioPrev 	= AudioSlider.value;
 			globals.iVolume	=(int)(AudioSlider.value*1000);
 		}
-		aSourceSpeak.volume	=fTmp;
-		aSourceMusic.volume	=fTmp;
+		aSourceSpeak.volume	=fVolume;
+		aSourceMusic.volume	=fVolume;
 		globals.bSettingsNeedSave=true;
 	}
 	void Start () {}

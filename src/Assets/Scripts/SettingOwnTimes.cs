@@ -11,9 +11,9 @@ public class SettingOwnTimes : MonoBehaviour {
     public Toggle tglOwnTime6;
     public Toggle tglOwnTime7;
     public Toggle tglOwnTime8;
-    int iGroupCountPrev = 0;
+    int iTimeCountPrev = 0;
 
-    private int iCountSelectedGroups()
+    private int iCountSelectedTimes()
     {
         int iSelected = 0;
 
@@ -51,7 +51,7 @@ public class SettingOwnTimes : MonoBehaviour {
         return iSelected;
     }
 
-    private void DisableSelectedGroups()
+    private void DisableSelectedTimes()
     {
         if (tglOwnTime1.isOn) {
             tglOwnTime1.interactable = false;
@@ -86,7 +86,7 @@ public class SettingOwnTimes : MonoBehaviour {
         }
     }
 
-    private void EnableGroups()
+    private void EnableTimes()
     {
         tglOwnTime1.interactable = true;
         tglOwnTime2.interactable = true;
@@ -104,18 +104,18 @@ public class SettingOwnTimes : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        int iGroups = 0;
+        int iTimes = 0;
 
-        iGroups = iCountSelectedGroups();
+        iTimes = iCountSelectedTimes();
 
-        if (iGroups != iGroupCountPrev) {
-            if (1 == iCountSelectedGroups()) {
-                DisableSelectedGroups();
+        if (iTimes != iTimeCountPrev) {
+            if (1 == iCountSelectedTimes()) {
+                DisableSelectedTimes();
             }
             else {
-                EnableGroups();
+                EnableTimes();
             }
         }
-        iGroupCountPrev = iGroups;
+        iTimeCountPrev = iTimes;
     }
 }
